@@ -1,0 +1,9 @@
+using System;
+
+namespace MonAAC.Data
+{
+    public class JourneyUpdateEventArgs : EventArgs
+    {
+        public Journey Journey { get; set; }
+    }
+}
