@@ -1,12 +1,33 @@
-// Stand-in for the Android device that runs the app: its main thread and the host's controls.
+// Stand-in for the Android device that runs the app: its main thread, its state, and the host's
+// controls (launch an activity, run the queue, hand a GPS fix, answer the permission dialog).
 using System;
 using System.Collections.Generic;
+
+using Android.App;
+using Android.Locations;
 
 namespace Stubs
 {
     public static class AndroidDevice
     {
         static readonly Queue<Action> MainThread = new Queue<Action>();
+
+        public static readonly LocationManager LocationManager = new LocationManager();
+
+        /// <summary>
+        /// The permissions the user has granted.
+        /// </summary>
+        public static readonly HashSet<string> Granted = new HashSet<string>();
+
+        /// <summary>
+        /// The permissions that the open dialog asks for, or null.
+        /// </summary>
+        public static string[] PermissionDialog { get; internal set; }
+
+        /// <summary>
+        /// The foreground notification shown, or null.
+        /// </summary>
+        public static Notification Notification { get; internal set; }
 
         /// <summary>
         /// Queues work on the main thread, as Android's main looper does.
@@ -24,6 +45,33 @@ namespace Stubs
             while (MainThread.Count > 0)
             {
                 MainThread.Dequeue()();
+            }
+        }
+
+        /// <summary>
+        /// Creates the activity, as Android does at launch and when it rebuilds it.
+        /// </summary>
+        public static T Launch<T>() where T : Activity, new()
+        {
+            var activity = new T();
+            activity.Create(null);
+            return activity;
+        }
+
+        public static void Fix(double latitude, double longitude)
+        {
+            Post(() => LocationManager.Deliver(new Location(latitude, longitude)));
+        }
+
+        /// <summary>
+        /// The user allows what the open dialog asks for.
+        /// </summary>
+        public static void Allow()
+        {
+            if (PermissionDialog != null)
+            {
+                Granted.UnionWith(PermissionDialog);
+                PermissionDialog = null;
             }
         }
     }

@@ -45,6 +45,8 @@ namespace Xamarin.Forms
                 AndroidDevice.Post(action);
             }
 
+            public OSAppTheme RequestedTheme => OSAppTheme.Light;
+
             public Assembly[] GetAssemblies()
             {
                 return AppDomain.CurrentDomain.GetAssemblies();
@@ -56,7 +58,6 @@ namespace Xamarin.Forms
                 return 14;
             }
 
-            public OSAppTheme RequestedTheme => throw new NotSupportedException();
             public Ticker CreateTicker() => throw new NotSupportedException();
             public string GetHash(string input) => throw new NotSupportedException();
             public string GetMD5Hash(string input) => throw new NotSupportedException();
