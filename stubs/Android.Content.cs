@@ -129,6 +129,11 @@ namespace Android.Support.V4.Content
             registered.Add((receiver, filter));
         }
 
+        public void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            registered.RemoveAll(r => r.Receiver == receiver);
+        }
+
         /// <summary>
         /// Queues the intent's delivery, on the main thread, to each receiver whose filter has its action.
         /// </summary>

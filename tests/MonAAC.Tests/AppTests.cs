@@ -154,6 +154,24 @@ namespace MonAAC.Tests
         }
 
         [Fact]
+        public void EachOfTwoTripsPushesOneSummary()
+        {
+            NavigationPage tab = DrivingTab();
+            Tap(tab);
+            Fix(48.8566, 2.3522);
+            Fix(48.8049, 2.1204);
+            Tap(tab);
+            Assert.Equal(2, tab.Navigation.NavigationStack.Count);
+
+            tab.SendBackButtonPressed();
+            Tap(tab);
+            Tap(tab);
+
+            Assert.Equal(2, tab.Navigation.NavigationStack.Count);
+            Assert.Equal("0.00km 00h00 Inconnue Inconnue", Summary(tab));
+        }
+
+        [Fact]
         public void ActivityCreatedAgainDuringTripShowsRecordingState()
         {
             Tap(DrivingTab());

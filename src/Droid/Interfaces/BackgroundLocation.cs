@@ -28,8 +28,11 @@ namespace MonAAC.Droid.Interfaces
 
         public void StartBackground()
         {
-            // Each start creates and registers a new receiver, and no code here unregisters the
-            // earlier one.
+            // The earlier trip's receiver is unregistered first, so each broadcast is raised once.
+            if (mLocationBroadcastReveiver != null)
+            {
+                Android.Support.V4.Content.LocalBroadcastManager.GetInstance(Android.App.Application.Context).UnregisterReceiver(mLocationBroadcastReveiver);
+            }
             mLocationBroadcastReveiver = new LocationBroadcastReveiver();
             mLocationBroadcastReveiver.JourneyUpdatedFromBroadcast += OnJourneyUpdatedFromBroadcast;
             mLocationBroadcastReveiver.JourneyEndedFromBroadcast += OnJourneyEndedFromBroadcast;
