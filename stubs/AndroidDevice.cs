@@ -51,11 +51,9 @@ namespace Stubs
         /// <summary>
         /// Creates the activity, as Android does at launch and when it rebuilds it.
         /// </summary>
-        public static T Launch<T>() where T : Activity, new()
+        public static void Launch<T>() where T : Activity, new()
         {
-            var activity = new T();
-            activity.Create(null);
-            return activity;
+            new T().Create(null);
         }
 
         public static void Fix(double latitude, double longitude)
