@@ -12,15 +12,27 @@ namespace MonAAC.Pages
     {
         /// <summary>
         /// Shared location service from DependencyService; every handler below checks it for null
-        /// except the two event subscriptions.
+        /// except the event subscriptions.
         /// </summary>
         IBackgroundLocation BackgroundLocation;
+
+        /// <summary>
+        /// The page built last, the only one that handles the shared service's events.
+        /// </summary>
+        static DrivingPage LastPage;
 
         public DrivingPage()
         {
             InitializeComponent();
             BackgroundLocation = DependencyService.Get<IBackgroundLocation>();
             ButtonStartStop.Clicked += OnStartStopDrivingClicked;
+            // The page built before this one is no longer shown, so it stops handling the trip.
+            if (LastPage != null)
+            {
+                BackgroundLocation.JourneyUpdated -= LastPage.OnJourneyUpdated;
+                BackgroundLocation.JourneyEnded -= LastPage.OnJourneyEnded;
+            }
+            LastPage = this;
             BackgroundLocation.JourneyUpdated += OnJourneyUpdated;
             BackgroundLocation.JourneyEnded += OnJourneyEnded;
 
