@@ -93,7 +93,7 @@ namespace MonAAC.Pages
         void OnJourneyEnded(object sender, JourneyUpdateEventArgs args)
         {
             SetBaseUI();
-            var journeySummary = Activator.CreateInstance(typeof(JourneySummary)) as JourneySummary;
+            var journeySummary = new JourneySummary();
             Navigation.PushAsync(journeySummary);
             // The summary is pushed before it gets its journey, so it must cope with having no
             // journey when first shown.
